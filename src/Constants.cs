@@ -1,0 +1,4 @@
+public static class Constants
+{
+    public static string POPUP_MESSAGE;
+}

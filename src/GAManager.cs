@@ -1,0 +1,9 @@
+using GameAnalyticsSDK;
+
+public class GAManager : SingeltonBase<GAManager>
+{
+    public void LogDesignEvent(string eventName)
+    {
+        GameAnalytics.NewDesignEvent(eventName);
+    }
+}

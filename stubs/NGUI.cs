@@ -1,0 +1,12 @@
+// Stand-in for NGUI's widgets: they only hold what NGUI would draw.
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
+{
+    public string text;
+}
+
+public class UISprite : MonoBehaviour
+{
+    public float fillAmount;
+}
