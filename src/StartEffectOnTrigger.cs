@@ -24,9 +24,9 @@ public class StartEffectOnTrigger : MonoBehaviour {
 					effectToStart.SetActive(false);
 				}
 				effectToStart.SetActive(true);
+			} else {
+				DebugNew.LogWarning("Trigger but no effect initialized");
 			}
-		} else {
-			DebugNew.LogWarning("Trigger but no effect initialized");
 		}
 	}
 }

@@ -146,22 +146,6 @@ public class VehicleMenuManager : MonoBehaviour
         steerBar.fillAmount = VehicleManager.vehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel/4f;
         accelBar.fillAmount = VehicleManager.vehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel/4f;
 
-        // A full bar means the attribute is at its top level, so its add button is hidden.
-        if (engineBar.fillAmount >= 1)
-        {
-            speedAddBtn.SetActive(false);
-        }
-
-        if (steerBar.fillAmount >= 1)
-        {
-            handlingAddBtn.SetActive(false);
-        }
-
-        if (accelBar.fillAmount >= 1)
-        {
-            accelAddBtn.SetActive(false);
-        }
-
         if (UserPrefs.vehicleUnlockArray[UserPrefs.currentVehicle - 1])
         {
             upgradesPanel.SetActive(true);
@@ -181,6 +165,22 @@ public class VehicleMenuManager : MonoBehaviour
             accelAddBtn.SetActive(false);
 
             priceLabel.text = "" + stats[UserPrefs.currentVehicle - 1].price;
+        }
+
+        // A full bar means the attribute is at its top level, so its add button is hidden.
+        if (engineBar.fillAmount >= 1)
+        {
+            speedAddBtn.SetActive(false);
+        }
+
+        if (steerBar.fillAmount >= 1)
+        {
+            handlingAddBtn.SetActive(false);
+        }
+
+        if (accelBar.fillAmount >= 1)
+        {
+            accelAddBtn.SetActive(false);
         }
     }
 
