@@ -25,12 +25,12 @@ public class GameObject : Object
     public GameObject(string name)
     {
         this.name = name;
-        transform = new Transform { gameObject = this, name = name };
+        transform = new Transform { gameObject = this };
     }
 
     public T AddComponent<T>() where T : Component, new()
     {
-        T component = new T { gameObject = this, name = name };
+        T component = new T { gameObject = this };
         components.Add(component);
         if (component is MonoBehaviour script)
         {
