@@ -81,7 +81,7 @@ public class VehicleMenuManager : MonoBehaviour
     {
         vehicles[currentVehicleIndex].SetActive(false);
         // Wraps around: with 5 vehicles, index 4 goes back to 0.
-        currentVehicleIndex = (currentVehicleIndex == vehicles.Length - 1) ? currentVehicleIndex = 0 : currentVehicleIndex + 1;
+        currentVehicleIndex = (currentVehicleIndex == vehicles.Length - 1) ? 0 : currentVehicleIndex + 1;
         UserPrefs.currentVehicle = currentVehicleIndex + 1;
         vehicles[currentVehicleIndex].SetActive(true);
 
@@ -96,7 +96,7 @@ public class VehicleMenuManager : MonoBehaviour
     {
         vehicles[currentVehicleIndex].SetActive(false);
         // Wraps around: index 0 goes to the last vehicle.
-        currentVehicleIndex = (currentVehicleIndex == 0) ? currentVehicleIndex = vehicles.Length - 1 : currentVehicleIndex - 1;
+        currentVehicleIndex = (currentVehicleIndex == 0) ? vehicles.Length - 1 : currentVehicleIndex - 1;
         UserPrefs.currentVehicle = currentVehicleIndex + 1;
         vehicles[currentVehicleIndex].SetActive(true);
 
